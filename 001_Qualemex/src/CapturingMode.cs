@@ -1,0 +1,10 @@
+namespace Qualemex
+{
+    enum CapturingMode
+    {
+        None,
+        Exploring,
+        Selecting,
+        Editing
+    }
+}

@@ -1,0 +1,13 @@
+namespace Qualemex
+{
+    enum ClipEditMode
+    {
+        None,
+        ResizeHorizontal,
+        ResizeVertical,
+        ResizeBoth,
+
+        Move
+    }
+
+}

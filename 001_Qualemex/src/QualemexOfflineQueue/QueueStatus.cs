@@ -1,0 +1,9 @@
+namespace Qualemex.QualemexOfflineQueue
+{
+    public enum QueueStatus
+    {
+        Waiting,
+        Sending,
+        Error
+    }
+}
