@@ -81,6 +81,11 @@ namespace TelraRen
         }
 
 
+        public static void Log(string message)
+        {
+            Log(message, LogLevel.INFO);
+        }
+
         public static void Log(string message, LogLevel level)
         {
             if (currentLevel >= level)

@@ -440,12 +440,12 @@ namespace Qualemex.GUI
                 return this.saveItem();
             }
 
-            Logger.Log("Authorization failed. Asking user to change credentials.", LogLevel.Info);
+            Logger.Log("Authorization failed. Asking user to change credentials.", LogLevel.INFO);
             var shouldOpenPrefs = MessageBox.Show(LocalizationEngine.m_ResourceManager.GetString("CannotAccessServerWithCredentials"),
                 LocalizationEngine.m_ResourceManager.GetString("AuthorizationError"), MessageBoxButtons.YesNo, MessageBoxIcon.Error);
             if (DialogResult.Yes == shouldOpenPrefs)
             {
-                Logger.Log("User wanted to change credentials. Showing the preferences form.", LogLevel.Info);
+                Logger.Log("User wanted to change credentials. Showing the preferences form.", LogLevel.INFO);
                 var prefs = new PreferencesForm(true);
                 var result = prefs.ShowDialog(this);
                 // This recurses until authorization passes or the user stops.

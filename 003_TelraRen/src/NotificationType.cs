@@ -1,0 +1,10 @@
+namespace TelraRen
+{
+    public enum NotificationType
+    {
+        OK,
+        Information,
+        Warning,
+        Error
+    }
+}
