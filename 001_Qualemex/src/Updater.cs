@@ -3,6 +3,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Net;
 using System.Xml;
+using TelraRen;
 
 namespace Qualemex
 {

@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Windows.Forms.VisualStyles;
-using Qualemex.ErrorHandling;
+using Qualemex.ErrorsHandling;
 using TelraRen;
 using TelraRen.Lang;
 

@@ -158,8 +158,8 @@ namespace Qualemex.GUI
             if (isConnectedToInternet)
             {
                 var authResp = ApiServer.tryAuthorize(Preferences.UserNameOrEmail, Preferences.UserPassword);
-                isConnectedToInternet = isConnectedToInternet && authResp == McResponseStatusCode.OK;
-                isAuthorized = authResp == McResponseStatusCode.Forbidden || authResp == McResponseStatusCode.Unauthorized;
+                isConnectedToInternet = isConnectedToInternet && authResp == McResponseStatusCode.Success;
+                isAuthorized = authResp == McResponseStatusCode.Permission_Denied || authResp == McResponseStatusCode.No_Auth_Information;
             }
 
             var offlineInFormTitle = string.IsNullOrEmpty(LocalizationEngine.m_ResourceManager.GetString("SaveItemDescrOffline")) ? "" : string.Format(" ({0}...)", LocalizationEngine.m_ResourceManager.GetString("SaveItemDescrOffline"));
@@ -435,7 +435,7 @@ namespace Qualemex.GUI
         private bool saveAfterAuthorizing()
         {
             var status = ApiServer.tryAuthorize(Preferences.UserNameOrEmail, Preferences.UserPassword);
-            if (status != McResponseStatusCode.Forbidden && status != McResponseStatusCode.Unauthorized) 
+            if (status != McResponseStatusCode.Permission_Denied && status != McResponseStatusCode.No_Auth_Information) 
             {
                 return this.saveItem();
             }

@@ -127,6 +127,7 @@ namespace Qualemex.QualemexOfflineQueue
         public static void UpdateQueueItem(QueueItem qItem) {
             qItem.Status = QueueStatus.Waiting;
             ItemFilesManager.SaveQueueItemToFile(qItem, workingFolder);
+            FireItemsChanged(null, null);
         }
 
         private static void FireItemsChanged(object sender, ProgressChangedEventArgs e)
@@ -214,10 +215,10 @@ namespace Qualemex.QualemexOfflineQueue
             }
 
             switch (response.StatusCode) {
-                case McStatusCode.Created:
+                case McResponseStatusCode.Created:
                     removeItemWithoutConditions(qItem);
                     break;
-                case McStatusCode.ServerOfflineError:
+                case McResponseStatusCode.Offline:
                     qItem.Status = QueueStatus.Waiting;
                     sendWorker.ReportProgress(sendItemIndex);
                     return;
