@@ -118,6 +118,8 @@ namespace TelraRen
 
         /// <summary>
         /// Writes the preferences to the registry; false (and a log entry) when it cannot.
+        /// AppVersion and AppReleaseDate are the installer's to write: stored from here they would
+        /// stay at this version after an update.
         /// </summary>
         public static bool Store()
         {
@@ -128,8 +130,6 @@ namespace TelraRen
                 SetRegValue("StartWithWindows", StartWithWindows);
                 SetRegValue("CheckForUpdates", CheckForUpdates);
                 SetRegValue("Language", chosenLanguage);
-                SetRegValue("AppVersion", AppVersion.ToString());
-                SetRegValue("AppReleaseDate", AppReleaseDate.ToString("s", CultureInfo.InvariantCulture));
                 StoreHook("ComposeItemHook", ComposeItemHook);
                 StoreHook("CreateFromClipboardHook", CreateFromClipboardHook);
                 StoreHook("CreateFromSelectionHook", CreateFromSelectionHook);

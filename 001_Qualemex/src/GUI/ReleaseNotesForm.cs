@@ -86,7 +86,7 @@ namespace Qualemex.GUI
             this.tbReleaseNotes.ReadOnly = true;
             this.tbReleaseNotes.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.tbReleaseNotes.Size = new System.Drawing.Size(448, 245);
-            this.tbReleaseNotes.TabIndex = 1;
+            this.tbReleaseNotes.TabIndex = 2;
             // 
             // buttonsPanel
             // 
@@ -97,7 +97,7 @@ namespace Qualemex.GUI
             this.buttonsPanel.Location = new System.Drawing.Point(8, 281);
             this.buttonsPanel.Name = "buttonsPanel";
             this.buttonsPanel.Size = new System.Drawing.Size(448, 35);
-            this.buttonsPanel.TabIndex = 2;
+            this.buttonsPanel.TabIndex = 1;
             // 
             // btnNotNow
             // 

@@ -24,6 +24,7 @@ namespace NUnitTests
     public class SaveItemJobsTest
     {
         private StandInWebService service;
+        private Timer answer;
 
         [SetUp]
         public void Init()
@@ -36,11 +37,13 @@ namespace NUnitTests
             Preferences.Store();
             ApiServer.DeAuthenticate();
             ApiServer.InitServer();
+            answer = new Timer { Interval = 100 };
         }
 
         [TearDown]
         public void Cleanup()
         {
+            answer.Dispose();
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                 form.Close();
             service.Dispose();
@@ -66,18 +69,17 @@ namespace NUnitTests
         /// Clicks, once it opens, the button that pick finds on an open form (a message box or a
         /// file dialog, which are forms under Mono).
         /// </summary>
-        private static void Answer(Func<Form, Button> pick)
+        private void Answer(Func<Form, Button> pick)
         {
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (sender, e) =>
+            answer.Tick += (sender, e) =>
             {
                 Button button = Application.OpenForms.Cast<Form>().Select(pick).FirstOrDefault(b => b != null);
                 if (button == null)
                     return;
-                timer.Dispose();
+                answer.Stop();
                 button.PerformClick();
             };
-            timer.Start();
+            answer.Start();
         }
 
         private static Button MessageBoxButton(Form form, string text)
@@ -96,7 +98,6 @@ namespace NUnitTests
         {
             Field<Button>(form, "btnSave").PerformClick();
             Assert.IsTrue(form.IsDisposed);
-            foreach (var f in Directory.GetFiles(service.RecordFolder, "*", SearchOption.AllDirectories)) Console.WriteLine("DBG " + f + "\n" + (f.EndsWith(".png") ? "" : File.ReadAllText(f)));
             return XElement.Load(Directory.GetFiles(Path.Combine(service.RecordFolder, "items")).Single());
         }
 
@@ -134,6 +135,7 @@ namespace NUnitTests
             Assert.AreEqual("Shopping", item.Element("data").Element("title").Value);
             StringAssert.Contains("<strong>milk</strong> and bread", item.Element("data").Element("body").Value);
             CollectionAssert.Contains(item.Element("sets").Elements().Select(s => s.Element("id").Value), ((McSet)sets.SelectedItem).Id);
+            Assert.IsNotNull(item.Element("attachments"), "The preview is missing.");
             string preview = Uri.UnescapeDataString(item.Element("attachments").Element("child").Element("url").Value.Split('/').Last());
             using (Image image = Image.FromFile(Path.Combine(service.RecordFolder, "uploads", preview)))
                 Assert.AreEqual(new Size(168, 168), image.Size);
@@ -161,6 +163,7 @@ namespace NUnitTests
             string dialogConfig = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config");
             string previousConfig = File.Exists(dialogConfig) ? File.ReadAllText(dialogConfig) : null;
             Rectangle area = new Rectangle(100, 120, 90, 60);
+            Clipboard.SetText("before");
 
             Field<ToolStripButton>(SelectScreenArea(area), "btnSaveToClipboard").PerformClick();
             ScreenshotToolbar toolbar = SelectScreenArea(area);
@@ -172,7 +175,8 @@ namespace NUnitTests
                 File.Delete(dialogConfig);
             else
                 File.WriteAllText(dialogConfig, previousConfig);
-            Assert.AreEqual(area.Size, Clipboard.GetImage().Size);
+            // Mono's Clipboard.GetImage gives null, so the picture is known only by its format.
+            Assert.IsTrue(Clipboard.ContainsImage());
             using (Image image = Image.FromFile(file))
             {
                 Assert.AreEqual(ImageFormat.Png, image.RawFormat);
@@ -188,12 +192,12 @@ namespace NUnitTests
             Field<ToolStripButton>(SelectScreenArea(new Rectangle(100, 120, 90, 60)), "btnSaveToQualemex").PerformClick();
             SaveItemForm form = Application.OpenForms.OfType<SaveItemForm>().Single();
 
-            // The picture goes through the clipboard, which gets its text back. Mono's rich text box
-            // takes no pasted picture, so here the item arrives with an empty body.
-            Assert.AreEqual("kept", Clipboard.GetText());
+            // Mono's rich text box takes no pasted picture, so here the item arrives with an empty
+            // body. The picture goes through the clipboard, which gets its text back.
             XElement item = SavedItem(form);
             Assert.AreEqual("Screenshot", item.Element("data").Element("title").Value);
             Assert.IsNull(item.Element("attachments"));
+            Assert.AreEqual("kept", Clipboard.GetText());
         }
 
         [Test]
@@ -203,6 +207,8 @@ namespace NUnitTests
             SaveItemForm form = Application.OpenForms.OfType<SaveItemForm>().Single();
             Answer(box => MessageBoxButton(box, "No"));
 
+            // Clicking Save takes the focus from the title, which gets its placeholder back.
+            Field<Button>(form, "btnSave").Focus();
             Field<Button>(form, "btnSave").PerformClick();
 
             Assert.IsTrue(form.Visible);

@@ -181,7 +181,7 @@ namespace Qualemex.QualemexOfflineQueue
             this.buttonsPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.buttonsPanel.FlowDirection = System.Windows.Forms.FlowDirection.RightToLeft;
             this.buttonsPanel.Name = "buttonsPanel";
-            this.buttonsPanel.TabIndex = 3;
+            this.buttonsPanel.TabIndex = 0;
             // 
             // btnClose
             // 
