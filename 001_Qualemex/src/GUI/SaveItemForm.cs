@@ -373,8 +373,8 @@ namespace Qualemex.GUI
 
         private string UploadTextScreenShot()
         {
-            // The fixed name means each preview overwrites the last. Any failure, including a
-            // missing folder, yields null and the item is saved without a preview.
+            // The fixed name means each preview overwrites the last. Any failure yields null and
+            // the item is saved without a preview.
             var previewFileName = String.Format("preview.png");
 
             var dir = Path.Combine(Path.GetTempPath(), Preferences.ApplicationDataFolderName);
@@ -390,6 +390,7 @@ namespace Qualemex.GUI
                 using (Graphics gphcs = Graphics.FromImage(bmap)) { gphcs.DrawImage(test, new Rectangle(0, 0, bmap.Width, bmap.Height)); }
 
                 // save it as preview.png and upload it to the server
+                Directory.CreateDirectory(dir);
                 bmap.Save(path, ImageFormat.Png);
                 bmap.Dispose();
 

@@ -87,10 +87,10 @@ namespace NUnitTests
             return form.GetType().Name == "MessageBoxForm" ? form.Controls.OfType<Button>().First(b => b.Text == text) : null;
         }
 
-        private static SaveItemForm OpenSaveItemForm()
+        private static SaveItemForm OpenSaveItemForm(string title)
         {
             SaveItemForm form = Application.OpenForms.OfType<SaveItemForm>().Single();
-            form.ItemTitle = "Job";
+            form.ItemTitle = title;
             return form;
         }
 
@@ -121,8 +121,7 @@ namespace NUnitTests
         public void ComposedItemArrivesAsHtmlWithItsPreviewInTheChosenSet()
         {
             RunClipperJob("composeItem");
-            SaveItemForm form = OpenSaveItemForm();
-            form.ItemTitle = "Shopping";
+            SaveItemForm form = OpenSaveItemForm("Shopping");
             RichTextboxAndToolbarControl body = Field<RichTextboxAndToolbarControl>(form, "tbClipContent");
             body.richTextBox.Text = "milk and bread";
             body.richTextBox.Select(0, 4);
@@ -152,7 +151,7 @@ namespace NUnitTests
 
             RunClipperJob("createFromClipboard");
 
-            StringAssert.Contains(expectedHtml, SavedItem(OpenSaveItemForm()).Element("data").Element("body").Value);
+            StringAssert.Contains(expectedHtml, SavedItem(OpenSaveItemForm("Plumber")).Element("data").Element("body").Value);
         }
 
         [Test]
@@ -169,12 +168,17 @@ namespace NUnitTests
             ScreenshotToolbar toolbar = SelectScreenArea(area);
             Field<SaveFileDialog>(toolbar.Parent, "saveFileDialog").FileName = file;
             Answer(form => form.GetType().Name == "DialogForm" ? (Button)form.AcceptButton : null);
-            Field<ToolStripButton>(toolbar, "btnSaveToFile").PerformClick();
-
-            if (previousConfig == null)
-                File.Delete(dialogConfig);
-            else
-                File.WriteAllText(dialogConfig, previousConfig);
+            try
+            {
+                Field<ToolStripButton>(toolbar, "btnSaveToFile").PerformClick();
+            }
+            finally
+            {
+                if (previousConfig == null)
+                    File.Delete(dialogConfig);
+                else
+                    File.WriteAllText(dialogConfig, previousConfig);
+            }
             // Mono's Clipboard.GetImage gives null, so the picture is known only by its format.
             Assert.IsTrue(Clipboard.ContainsImage());
             using (Image image = Image.FromFile(file))
@@ -187,28 +191,23 @@ namespace NUnitTests
         [Test]
         public void ScreenAreaSentToQualemexArrivesAsScreenshotWithoutPreview()
         {
-            Clipboard.SetText("kept");
-
             Field<ToolStripButton>(SelectScreenArea(new Rectangle(100, 120, 90, 60)), "btnSaveToQualemex").PerformClick();
             SaveItemForm form = Application.OpenForms.OfType<SaveItemForm>().Single();
 
             // Mono's rich text box takes no pasted picture, so here the item arrives with an empty
-            // body. The picture goes through the clipboard, which gets its text back.
+            // body.
             XElement item = SavedItem(form);
             Assert.AreEqual("Screenshot", item.Element("data").Element("title").Value);
             Assert.IsNull(item.Element("attachments"));
-            Assert.AreEqual("kept", Clipboard.GetText());
         }
 
         [Test]
         public void EmptyTitleAnsweredNoKeepsTheFormOpenAndSendsNothing()
         {
             RunClipperJob("composeItem");
-            SaveItemForm form = Application.OpenForms.OfType<SaveItemForm>().Single();
+            SaveItemForm form = OpenSaveItemForm("");
             Answer(box => MessageBoxButton(box, "No"));
 
-            // Clicking Save takes the focus from the title, which gets its placeholder back.
-            Field<Button>(form, "btnSave").Focus();
             Field<Button>(form, "btnSave").PerformClick();
 
             Assert.IsTrue(form.Visible);

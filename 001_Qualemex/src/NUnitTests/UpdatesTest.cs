@@ -30,8 +30,9 @@ namespace NUnitTests
             previousVersionFile = File.Exists(DownloadedVersionFile) ? File.ReadAllText(DownloadedVersionFile) : null;
             LocalizationEngine.SetComponentName("clipper");
 
+            // The installed version, as the installer records it.
+            Preferences.SetRegValue("AppVersion", "2.0.0.0");
             Preferences.Refresh(false);
-            Preferences.AppVersion = new Version(2, 0, 0, 0);
             Preferences.CheckForUpdates = true;
             Preferences.UserNameOrEmail = StandInWebService.UserName;
             Preferences.UserPassword = StandInWebService.Password;
