@@ -32,15 +32,8 @@ namespace NUnitTests
 
         private static T FindOpen<T>() where T : Form
         {
-            for (int i = 0; i < 50; i++)
-            {
-                Application.DoEvents();
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
-                if (form != null)
-                    return form;
-                System.Threading.Thread.Sleep(20);
-            }
-            return null;
+            WinFormsPump.Until(() => Application.OpenForms.OfType<T>().Any(), 1);
+            return Application.OpenForms.OfType<T>().FirstOrDefault();
         }
 
         private static MenuItem MenuEntry(string key)

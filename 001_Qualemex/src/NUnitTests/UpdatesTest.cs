@@ -75,17 +75,6 @@ namespace NUnitTests
                 "</release_notes></version_config>", version, service.Url));
         }
 
-        private static bool PumpUntil(Func<bool> condition, int seconds)
-        {
-            for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(50))
-            {
-                Application.DoEvents();
-                if (condition())
-                    return true;
-            }
-            return false;
-        }
-
         private static string UpdateEntryText()
         {
             return LocalizationEngine.m_ResourceManager.GetString("UpdateClipper");
@@ -97,14 +86,14 @@ namespace NUnitTests
             ServeVersion("2.2");
             Clipper clipper = new Clipper();
 
-            Assert.IsTrue(PumpUntil(() => Clipper.notifyIcon1.ContextMenu.MenuItems[0].Text == UpdateEntryText(), 20));
+            Assert.IsTrue(WinFormsPump.Until(() => Clipper.notifyIcon1.ContextMenu.MenuItems[0].Text == UpdateEntryText(), 20));
             Assert.IsTrue(Clipper.notifyIcon1.ContextMenu.MenuItems[0].DefaultItem);
             Assert.AreEqual(14, Clipper.notifyIcon1.ContextMenu.MenuItems.Count);
 
             // The pointer resting on the icon (Xvfb's pointer does not move).
             typeof(Clipper).GetMethod("showNotificationOnNotifyIconMouseMove", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clipper, null);
             NotificationDialog notice = null;
-            Assert.IsTrue(PumpUntil(() => (notice = Application.OpenForms.OfType<NotificationDialog>().FirstOrDefault()) != null, 5));
+            Assert.IsTrue(WinFormsPump.Until(() => (notice = Application.OpenForms.OfType<NotificationDialog>().FirstOrDefault()) != null, 5));
             Assert.AreEqual(LocalizationEngine.m_ResourceManager.GetString("NewVersionAvailable"), notice.Message);
             Assert.AreEqual(LocalizationEngine.m_ResourceManager.GetString("Update"), notice.AcceptText);
             clipper.Dispose();
@@ -138,8 +127,8 @@ namespace NUnitTests
             string log = Path.Combine(service.RecordFolder, "requests.log");
             // Our check and the clipper's each fetch the file; a second of pumping then lets a
             // found update reach the menu.
-            Assert.IsTrue(PumpUntil(() => File.Exists(log) && File.ReadAllLines(log).Count(l => l.Contains("GET /files/UpdateInfo.xml 200")) == 2, 20));
-            PumpUntil(() => false, 1);
+            Assert.IsTrue(WinFormsPump.Until(() => File.Exists(log) && File.ReadAllLines(log).Count(l => l.Contains("GET /files/UpdateInfo.xml 200")) == 2, 20));
+            WinFormsPump.Until(() => false, 1);
             Assert.AreEqual(12, Clipper.notifyIcon1.ContextMenu.MenuItems.Count);
             Assert.AreNotEqual(UpdateEntryText(), Clipper.notifyIcon1.ContextMenu.MenuItems[0].Text);
             clipper.Dispose();
