@@ -100,7 +100,7 @@ namespace Qualemex
             {
                 try
                 {
-                    ProcessStartInfo s = new ProcessStartInfo(Application.StartupPath + "\\Qualemex.exe");
+                    ProcessStartInfo s = new ProcessStartInfo(System.IO.Path.Combine(Application.StartupPath, "Qualemex.exe"));
                     s.WorkingDirectory = Application.StartupPath;
                     System.Diagnostics.Process.Start(s);
                 }

@@ -98,6 +98,8 @@ namespace NUnitTests
         public void ExitEndsTheProgram()
         {
             Clipper clipper = new Clipper();
+            bool iconDisposed = false;
+            Clipper.notifyIcon1.Disposed += (sender, e) => iconDisposed = true;
             Timer exit = new Timer { Interval = 500 };
             exit.Tick += (sender, e) => { exit.Stop(); MenuEntry("Exit").PerformClick(); };
             exit.Start();
@@ -111,6 +113,7 @@ namespace NUnitTests
 
             Assert.IsFalse(gaveUp);
             Assert.IsTrue(clipper.IsDisposed);
+            Assert.IsTrue(iconDisposed);
         }
 
         [Test]
