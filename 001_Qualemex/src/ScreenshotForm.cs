@@ -208,8 +208,10 @@ namespace Qualemex {
             }
             if (captMode == CapturingMode.Selecting || captMode == CapturingMode.Editing) {
                 // A zero-width or zero-height area draws nothing in Selecting or Editing.
-                if (clipRect.Bounds.Width == 0 || clipRect.Bounds.Height == 0)
+                if (clipRect.Bounds.Width == 0 || clipRect.Bounds.Height == 0) {
+                    whitePen.Dispose();
                     return;
+                }
                 whitePen.Width = 2;
                 if (captMode == CapturingMode.Selecting ||
                     (captMode == CapturingMode.Editing && clipRect.EditMode != ClipEditMode.None)) {
@@ -266,8 +268,10 @@ namespace Qualemex {
                     g.FillRectangle(Brushes.SlateBlue, infoBgRect);
                     g.DrawRectangle(Pens.DimGray, infoBgRect.Left, infoBgRect.Top, infoBgRect.Width, infoBgRect.Height);
                     g.DrawString(text, font, Brushes.White, infoBgRect);
+                    font.Dispose();
                 }
             }
+            whitePen.Dispose();
         }
 
         private void ScreenshotForm_MouseDown(object sender, MouseEventArgs e) {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Windows.Forms.VisualStyles;
 using Qualemex.ErrorsHandling;
+using MiraTix;
 using TelraRen;
 using TelraRen.Lang;
 
@@ -86,8 +87,8 @@ namespace Qualemex.ErrorsHandling {
         }
 
         private void changeWaitStatus(object sender, ProgressChangedEventArgs e) {
-            // 1 marks the start of sending and any other value the end. Send is not re-enabled
-            // afterwards.
+            // 1 marks the start of sending, 2 a sent report and 0 one that was not sent: then the
+            // error is shown and Send is enabled again.
             if (e.ProgressPercentage == 1) {
                 pbProgress.Visible = true;
                 btnSend.Enabled = false;
@@ -95,7 +96,9 @@ namespace Qualemex.ErrorsHandling {
             }
             else {
                 pbProgress.Visible = false;
-                lbMessageToUser.Text = LocalizationEngine.m_ResourceManager.GetString("ExSenderUserMessageSent");
+                btnSend.Enabled = e.ProgressPercentage == 0;
+                lbMessageToUser.Text = e.ProgressPercentage == 2 ? LocalizationEngine.m_ResourceManager.GetString("ExSenderUserMessageSent")
+                    : LocalizationEngine.m_ResourceManager.GetString("Error") + ": " + e.UserState;
                 if (infoShown) {
                     tbExceptionInfo.Text = "";
                     tbExceptionInfo.Visible = false;
@@ -109,13 +112,18 @@ namespace Qualemex.ErrorsHandling {
         private void sendItem(object sender, DoWorkEventArgs e) {
             BackgroundWorker worker = (BackgroundWorker)sender;
             worker.ReportProgress(1);
-            // Preferences are refreshed again so the credentials passed next are read after the
-            // refresh.
-            Preferences.Refresh(false);
-            ApiServer.tryAuthorize(Preferences.UserNameOrEmail, Preferences.UserPassword);
-            ApiServer.ReportException(exception);
-            // Reported only if both server calls return without throwing.
-            worker.ReportProgress(2);
+            try {
+                // Preferences are refreshed again so the credentials passed next are read after the
+                // refresh.
+                Preferences.Refresh(false);
+                ApiServer.tryAuthorize(Preferences.UserNameOrEmail, Preferences.UserPassword);
+                McResponse<string> response = ApiServer.ReportException(exception);
+                // Only Created counts as sent.
+                worker.ReportProgress(response.StatusCode == McResponseStatusCode.Created ? 2 : 0, response.Message);
+            }
+            catch (Exception ex) {
+                worker.ReportProgress(0, ex.Message);
+            }
         }
 
         private void btnRestart_Click(object sender, EventArgs e) {

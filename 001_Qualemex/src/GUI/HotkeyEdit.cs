@@ -138,8 +138,10 @@ namespace Qualemex.GUI
 				}
 				else
 				{
-					Font font = new Font(Font, FontStyle.Regular);
-					Font = font;
+					// Back to the font the box had before editing; the italic one is released.
+					Font font = Font;
+					Font = null;
+					font.Dispose();
 					Cursor = Cursors.Hand;
 				}
 			}

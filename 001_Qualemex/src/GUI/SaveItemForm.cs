@@ -332,7 +332,7 @@ namespace Qualemex.GUI
                 postSuccess = ApiServer.CreateItem(newItemSetId, item, (McItemPermission)cbSetPermissions.SelectedItem, files, true).StatusCode == McResponseStatusCode.Created;
                 
                 //remember values for the next time
-                lastChosenSet = (McSet)cbAdd2Set.SelectedItem;
+                lastChosenSet = (McSet)cbAdd2Set.SelectedItem ?? McDefaultSets.Inbox;
                 lastChosenPermission = (McItemPermission)cbSetPermissions.SelectedItem;
             }
             catch (Exception ex)

@@ -40,6 +40,12 @@ namespace NUnitTests
             PreferencesBufferer.BufferPreferencesData();
         }
 
+        [TearDown]
+        public void Cleanup()
+        {
+            PreferencesBufferer.RestorePreferencesData();
+        }
+
 
         [Test]
         public void TestStoringValues()
@@ -65,8 +71,6 @@ namespace NUnitTests
             Assert.AreEqual(composeItemHook, Preferences.ComposeItemHook);
             Assert.AreEqual(createFromClipboardHook, Preferences.CreateFromClipboardHook);
             Assert.AreEqual(createFromSelectionHook, Preferences.CreateFromSelectionHook);
-
-            PreferencesBufferer.RestorePreferencesData();
         }
 
 

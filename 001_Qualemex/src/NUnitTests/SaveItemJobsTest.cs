@@ -233,6 +233,37 @@ namespace NUnitTests
             Assert.IsFalse(Application.OpenForms.OfType<SaveItemForm>().Any());
         }
 
+        /// <summary>
+        /// The set chosen last time is no longer on the server, so the form shows none chosen.
+        /// </summary>
+        [Test]
+        public void SavingWithNoSetChosenGoesToTheInboxAndTheNextFormOpens()
+        {
+            FieldInfo lastChosenSet = typeof(SaveItemForm).GetField("lastChosenSet", BindingFlags.Static | BindingFlags.NonPublic);
+            lastChosenSet.SetValue(null, new McSet { Id = "removed", Title = "Removed" });
+            try
+            {
+                RunClipperJob("composeItem");
+                SaveItemForm form = OpenSaveItemForm("No set");
+                Assert.IsNull(Field<AutoCompleteComboBox>(form, "cbAdd2Set").SelectedItem);
+                SavedItem(form);
+
+                RunClipperJob("composeItem");
+                AutoCompleteComboBox sets = Field<AutoCompleteComboBox>(Application.OpenForms.OfType<SaveItemForm>().Single(), "cbAdd2Set");
+                Assert.AreEqual(McDefaultSets.Inbox.Id, ((McSet)sets.SelectedItem).Id);
+            }
+            finally
+            {
+                lastChosenSet.SetValue(null, McDefaultSets.Inbox);
+            }
+        }
+
+        [Test]
+        public void SelectionTitleLosesTheApplicationSuffix()
+        {
+            Assert.AreEqual("Q3 e-mail plan", new TitlesHandler().handleTitle("Q3 e-mail plan - Notepad"));
+        }
+
         [Test]
         public void ParserLeavesABodyThatIsNotRtf()
         {

@@ -96,6 +96,9 @@ namespace Qualemex.QualemexOfflineQueue
         {
             base.OnClosed(e);
             inited = false;
+            QueueManager.Connected -= new EventHandler(OnConnected);
+            QueueManager.Disconnected -= new EventHandler(OnDisconnected);
+            QueueManager.ItemsChanged -= new EventHandler(onItemsChanged);
         }
 
         private void onItemsChanged(object sender, EventArgs e)
@@ -205,6 +208,8 @@ namespace Qualemex.QualemexOfflineQueue
 
             DataGridViewRow row = dgvQueue.Rows[e.RowIndex];
             QueueItem qi = QueueManager.FindItemByDate((DateTime)row.Cells["clQueued"].Value);
+            if (!QueueManager.IsOwnerAuthorized(qi))
+                return;
             QueueItemForm dialog = new QueueItemForm(qi);
             dialog.ShowDialog(this);
         }

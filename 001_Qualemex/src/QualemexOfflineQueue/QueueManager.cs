@@ -77,17 +77,21 @@ namespace Qualemex.QualemexOfflineQueue
             lastConnected = newConnected;
             checkingConnected = false;
         }
+        /// <summary>
+        /// A copy: the send worker changes the list while the caller goes through it.
+        /// </summary>
         public static List<QueueItem> GetQueuedItems()
         {
-            return queueItems;
+            lock (queueItems) return new List<QueueItem>(queueItems);
         }
 
         public static QueueItem FindItemByDate(DateTime time)
         {
-            foreach (QueueItem item in queueItems)
-            {
-                if (item.QueuedAt.Ticks == time.Ticks) return item;
-            }
+            lock (queueItems)
+                foreach (QueueItem item in queueItems)
+                {
+                    if (item.QueuedAt.Ticks == time.Ticks) return item;
+                }
             return null;
         }
 
@@ -97,13 +101,16 @@ namespace Qualemex.QualemexOfflineQueue
 
         public static void Refresh()
         {
-            queueItems.Clear();
-
-            foreach (QueueItem qItem in ItemFilesManager.ExtractQueueItemsFromFiles(workingFolder))
+            lock (queueItems)
             {
-                if (IsOwnerAuthorized(qItem)) queueItems.Add(qItem);
+                queueItems.Clear();
+
+                foreach (QueueItem qItem in ItemFilesManager.ExtractQueueItemsFromFiles(workingFolder))
+                {
+                    if (IsOwnerAuthorized(qItem)) queueItems.Add(qItem);
+                }
+                sendItemIndex = 0;
             }
-            sendItemIndex = 0;
 
             FireItemsChanged(null, null);
         }
@@ -117,7 +124,7 @@ namespace Qualemex.QualemexOfflineQueue
 
             ItemFilesManager.SaveQueueItemToFile(qItem, workingFolder);        
 
-            queueItems.Add(qItem);            
+            lock (queueItems) queueItems.Add(qItem);            
                         
             FireItemsChanged(null, null);
 
@@ -144,9 +151,10 @@ namespace Qualemex.QualemexOfflineQueue
                 }
 
                 Boolean all_errors = true;
-                foreach (QueueItem temp in queueItems) {
-                    if (temp.Status != QueueStatus.Error) all_errors = false;
-                }
+                lock (queueItems)
+                    foreach (QueueItem temp in queueItems) {
+                        if (temp.Status != QueueStatus.Error) all_errors = false;
+                    }
 
                 if (all_errors) {
                     Thread.Sleep(3000);
@@ -154,9 +162,10 @@ namespace Qualemex.QualemexOfflineQueue
                     if (skipedErrorSendIterations++ > 3000) {
                         skipedErrorSendIterations = 0;
 
-                        foreach (QueueItem temp in queueItems) {
-                            temp.Status = QueueStatus.Waiting;
-                        }
+                        lock (queueItems)
+                            foreach (QueueItem temp in queueItems) {
+                                temp.Status = QueueStatus.Waiting;
+                            }
 
                         sendWorker.ReportProgress(-2);
                     }
@@ -182,7 +191,7 @@ namespace Qualemex.QualemexOfflineQueue
 
         public static void removeItemWithoutConditions(QueueItem qItem)
         {
-            queueItems.Remove(qItem);
+            lock (queueItems) queueItems.Remove(qItem);
             ItemFilesManager.DeleteQueueFile(qItem, workingFolder);
             sendWorker.ReportProgress(-1);
         }
@@ -221,6 +230,8 @@ namespace Qualemex.QualemexOfflineQueue
                 case McResponseStatusCode.Offline:
                     qItem.Status = QueueStatus.Waiting;
                     sendWorker.ReportProgress(sendItemIndex);
+                    // The server is not answering: wait as while offline before trying again.
+                    Thread.Sleep(3000);
                     return;
                 default:
                     qItem.Status = QueueStatus.Error;

@@ -4,7 +4,7 @@ namespace TelraRen
 {
     public class TitlesHandler
     {
-        private string commonTemplate = @"(.*)\s*-?.*";
+        private string commonTemplate = @"(.*)\s+-\s.*";
         private string[] whitelist = new string[]{
                 @"(.*) - Evernote\s*.*",
                 @"(.*) - Microsoft\s*.*",
