@@ -58,6 +58,7 @@ namespace TelraRen
                         }
                     }
                 }
+                tr.Close();
             }
             else
             {
@@ -90,9 +91,12 @@ namespace TelraRen
         {
             if (currentLevel >= level)
             {
-                //fetch the stacktrace
+                //fetch the stacktrace; the caller is the first frame outside the logger
                 StackTrace stackTrace = new StackTrace(0, true);
-                MethodBase method = stackTrace.GetFrame(1).GetMethod();
+                int frame = 1;
+                while (stackTrace.GetFrame(frame).GetMethod().DeclaringType == typeof(Logger))
+                    frame++;
+                MethodBase method = stackTrace.GetFrame(frame).GetMethod();
                 string identifier = method.DeclaringType.Name + ":" + (method.IsConstructor ? method.DeclaringType.Name + "Constructor" : method.Name);
 
                 DateTime time = DateTime.Now;
@@ -115,7 +119,7 @@ namespace TelraRen
                 try
                 {
                     StreamWriter streamWriter = File.AppendText(logFileName);
-                    streamWriter.WriteLine(string.Format("[{0:dd.MM.yyyy hh:mm:ss}][{1}][{2}] {3}", time, level, identifier, message));
+                    streamWriter.WriteLine(string.Format("[{0:dd.MM.yyyy HH:mm:ss}][{1}][{2}] {3}", time, level, identifier, message));
                     streamWriter.Flush();
                     streamWriter.Close();
                 }

@@ -140,6 +140,7 @@ namespace TelraRen
             var t = new Timer() { Interval = 50 };
             t.Tick += new EventHandler(Tick);
             t.Start();
+            FormClosed += delegate { t.Dispose(); };
             // The form starts invisible so that Tick fades it in. TimeOut / 50 assumes this 50 ms
             // interval.
             this.Opacity = 0;
@@ -188,12 +189,16 @@ namespace TelraRen
 
         private void lnkClose_MouseEnter(object sender, EventArgs e)
         {
-            lnkClose.Font = new Font(lnkClose.Font, FontStyle.Bold);
+            Font font = lnkClose.Font;
+            lnkClose.Font = new Font(font, FontStyle.Bold);
+            font.Dispose();
         }
 
         private void lnkClose_MouseLeave(object sender, EventArgs e)
         {
-            lnkClose.Font = new Font(lnkClose.Font, FontStyle.Regular);
+            Font font = lnkClose.Font;
+            lnkClose.Font = new Font(font, FontStyle.Regular);
+            font.Dispose();
         }
 
         private void lnkClose_MouseClick(object sender, MouseEventArgs e)

@@ -219,8 +219,8 @@ namespace TelraRen
         {
             RegistryKey rk = Registry.CurrentUser;
             string subKey = "SOFTWARE\\Qualemex";
-            RegistryKey sk1 = rk.OpenSubKey(subKey, true);
-            return (sk1 == null) ? false : true;
+            using (RegistryKey sk1 = rk.OpenSubKey(subKey, true))
+                return (sk1 == null) ? false : true;
         }
 
         public static void SetRegValue(string name, object value)
@@ -230,20 +230,24 @@ namespace TelraRen
             if (value is bool)
             {
                 rk.SetValue(name, value.ToString(), RegistryValueKind.String);
+                rk.Close();
                 return;
             }
             if (value is string)
             {
                 rk.SetValue(name, value, RegistryValueKind.String);
+                rk.Close();
                 return;
             }
             rk.SetValue(name, value, RegistryValueKind.DWord);
+            rk.Close();
         }
 
         public static object GetRegValue(string name)
         {
             RegistryKey rk = GetApplicatonRegistryKey();
             object value = rk.GetValue(name);
+            rk.Close();
 
             if (value is string)
             {

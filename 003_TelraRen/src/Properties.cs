@@ -31,9 +31,8 @@ namespace TelraRen
             {
                 if (TheMatch.Success)
                 {
-                    Add(
-                        TheMatch.Groups["KEY"].Value,
-                        TheMatch.Groups["VALUE"].Value.Replace("\\n", "\n").Replace("\\r", "\r").Trim());
+                    this[TheMatch.Groups["KEY"].Value] =
+                        TheMatch.Groups["VALUE"].Value.Replace("\\n", "\n").Replace("\\r", "\r").Trim();
                 }
             }
         }
@@ -49,7 +48,7 @@ namespace TelraRen
             {
                 if (!string.IsNullOrEmpty(this[key]))
                 {
-                    writeStr = key + "=" + this[key].Replace("\n", "\\n");
+                    writeStr = key + "=" + this[key].Replace("\r", "\\r").Replace("\n", "\\n");
                     ts.WriteLine(writeStr);
                 }
             }

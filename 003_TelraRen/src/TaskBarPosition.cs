@@ -72,6 +72,7 @@ namespace TelraRen
         public void GetTaskBarInfo(out TaskBarEdge taskBarEdge, out int height, out bool autoHide)
         {
             APPBARDATA data = new APPBARDATA();
+            data.cbSize = Marshal.SizeOf(data);
             height = 0;
             taskBarEdge = TaskBarEdge.Bottom;
 
@@ -99,6 +100,7 @@ namespace TelraRen
             }
 
             data = new APPBARDATA();
+            data.cbSize = Marshal.SizeOf(data);
             uint ret = SHAppBarMessage((int)ABMsg.ABM_GETSTATE, ref data);
             switch (ret)
             {

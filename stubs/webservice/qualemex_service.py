@@ -221,9 +221,7 @@ class Handler(BaseHTTPRequestHandler):
         return 201, element("status", None, element("id", item_id), element("message", "Item created")), ()
 
     def report(self):
-        # The client sends each value in single quotes: message='...'&os='...'
-        fields = {k: v[1:-1] if len(v) > 1 and v[0] == v[-1] == "'" else v
-                  for k, v in parse_qsl(self.body.decode("utf-8"), keep_blank_values=True)}
+        fields = dict(parse_qsl(self.body.decode("utf-8"), keep_blank_values=True))
         with self.service.lock:
             number = self.service.next_number("reports")
             with open(os.path.join(self.service.record, "reports", "%d.txt" % number), "w", encoding="utf-8") as f:

@@ -94,13 +94,11 @@ namespace MiraTix
         }
 
         /// <summary>
-        /// ResultObject is the server's message. The values are URL-encoded here, since the
-        /// wrapper puts them into the form as they come.
+        /// ResultObject is the server's message.
         /// </summary>
         public McResponse<string> ReportException(string os, string osVersion, string componentsVersion, Exception exception)
         {
-            return Send(() => requests.ProcessReportError(Uri.EscapeDataString(Convert.ToString(exception)), Uri.EscapeDataString(os),
-                                                          Uri.EscapeDataString(osVersion), Uri.EscapeDataString(componentsVersion)),
+            return Send(() => requests.ProcessReportError(Convert.ToString(exception), os, osVersion, componentsVersion),
                         response => new XmlParser().parseXmlReportErrorStatus(response.GetResponseStream()));
         }
 

@@ -150,9 +150,9 @@ namespace MiraTix.Util
             webRequest.ContentType = "application/x-www-form-urlencoded";
 
 
-            // Values are wrapped in single quotes and not URL-encoded, so "&" or "=" inside them
-            // split the form fields.
-            string postData = String.Format("message='{0}'&os='{1}'&version='{2}'&components_version='{3}'", message, os, version, componentsVersion);
+            // Values are URL-encoded, so "&", "=", "+" or "%" inside them stay in their fields.
+            string postData = String.Format("message={0}&os={1}&version={2}&components_version={3}", Uri.EscapeDataString(message),
+                                            Uri.EscapeDataString(os), Uri.EscapeDataString(version), Uri.EscapeDataString(componentsVersion));
             // ContentLength counts characters; it matches the ASCII byte count only because every
             // character encodes to one byte.
             webRequest.ContentLength = postData.Length;
@@ -188,6 +188,7 @@ namespace MiraTix.Util
 
             Stream os = webRequest.GetRequestStream();
             os.Write(bytes, 0, bytes.Length);	//The POST request is sent to the server at this point.
+            os.Close();
 
             return webRequest.GetResponse();
         }
@@ -213,13 +214,13 @@ namespace MiraTix.Util
         {
             // Fallback when the registry has no entry for the extension or the entry lacks a
             // Content Type value.
-            string contentType = "application/octetstream";
+            string contentType = "application/octet-stream";
             string ext = Path.GetExtension(fileName).ToLower();
             // Reads HKEY_CLASSES_ROOT, so the result depends on the Windows machine's file
             // associations.
-            Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(ext);
-            if (registryKey != null && registryKey.GetValue("Content Type") != null)
-                contentType = registryKey.GetValue("Content Type").ToString();
+            using (Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(ext))
+                if (registryKey != null && registryKey.GetValue("Content Type") != null)
+                    contentType = registryKey.GetValue("Content Type").ToString();
 
             return contentType;
         }

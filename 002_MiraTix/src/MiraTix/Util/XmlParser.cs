@@ -141,9 +141,8 @@ namespace MiraTix.Util
             string body = xmlDoc.GetElementsByTagName("body")[0].InnerText;
             item.Data = new McItemData(title, source, body);
 
-            // Counts every "child" element in the document but reads ids only under item/sets, so
-            // other child elements would make the index run past the ids.
-            int setNodesCount = xmlDoc.GetElementsByTagName("child").Count;
+            // Counts only the ids under item/sets; attachments are "child" elements too.
+            int setNodesCount = xmlDoc.SelectNodes("item/sets/child/id").Count;
             string[] setIds = new string[setNodesCount];
             for (int i = 0; i < setNodesCount; i++)
             {
@@ -226,9 +225,9 @@ namespace MiraTix.Util
                 attachmentsSection += "</attachments>";
             }
 
-            // Title, source and urls are XML-escaped; body goes into CDATA unescaped, so a body
-            // containing "]]>" ends the section early.
-            string[] args = new string[] { SecurityElement.Escape(itemData.Title), SecurityElement.Escape(itemData.Source), itemData.Body, permissionLevel.Id, attachmentsSection };
+            // Title, source and urls are XML-escaped; body goes into CDATA, where each "]]>" it
+            // holds is split across two sections so that it does not end the section early.
+            string[] args = new string[] { SecurityElement.Escape(itemData.Title), SecurityElement.Escape(itemData.Source), itemData.Body.Replace("]]>", "]]]]><![CDATA[>"), permissionLevel.Id, attachmentsSection };
             return String.Format(
                     @"<?xml version='1.0'?>
                                         <item>
