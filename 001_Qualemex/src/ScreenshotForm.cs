@@ -129,6 +129,7 @@ namespace Qualemex {
                 notify.Show();
                 Close();
             }
+            screenshot.Dispose();
         }
 
         protected override void OnShown(EventArgs e) {

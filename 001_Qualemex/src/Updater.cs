@@ -62,14 +62,12 @@ namespace Qualemex
                 TelraRen.Logger.Log("Parsing the version info file.");
                 //---Parsing the version file.
                 XmlDocument xmlVersion = new XmlDocument();
-                StreamReader sr = new StreamReader(fName);
-                xmlVersion.Load(sr);
+                using (StreamReader sr = new StreamReader(fName))
+                    xmlVersion.Load(sr);
                 Version version = new Version(xmlVersion.SelectSingleNode("/version_config/version").InnerText);
                 DateTime releaseDate = DateTime.Parse(xmlVersion.SelectSingleNode("/version_config/release_date").InnerText);
                 string location = xmlVersion.SelectSingleNode("/version_config/location").InnerText;
                 ReleaseNotesCollection releaseNotes = ExtractReleaseNotes(xmlVersion);
-
-                sr.Close();
 
                 //---
                 UpdateInfo info = new UpdateInfo(version, releaseDate, location, releaseNotes);

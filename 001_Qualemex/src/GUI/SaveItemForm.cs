@@ -387,12 +387,11 @@ namespace Qualemex.GUI
 
                 // crop taken image to 168x168
                 var bmap = new Bitmap(168, 168);
-                using (Graphics gphcs = Graphics.FromImage(bmap)) { gphcs.DrawImage(test, new Rectangle(0, 0, bmap.Width, bmap.Height)); }
+                using (test) using (Graphics gphcs = Graphics.FromImage(bmap)) { gphcs.DrawImage(test, new Rectangle(0, 0, bmap.Width, bmap.Height)); }
 
                 // save it as preview.png and upload it to the server
-                Directory.CreateDirectory(dir);
-                bmap.Save(path, ImageFormat.Png);
-                bmap.Dispose();
+                try { Directory.CreateDirectory(dir); bmap.Save(path, ImageFormat.Png); }
+                finally { bmap.Dispose(); }
 
                 if (File.Exists(path))
                 {

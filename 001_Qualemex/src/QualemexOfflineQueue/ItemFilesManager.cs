@@ -33,12 +33,13 @@ namespace Qualemex.QualemexOfflineQueue
 
             foreach (string s in Directory.GetFiles(workingFolder))
             {
-                TextReader tr = new StreamReader(s);
-                string fileData = tr.ReadToEnd();
+                string fileData;
+                using (TextReader tr = new StreamReader(s))
+                    fileData = tr.ReadToEnd();
 
                 // Extract timestamp from filename
                 string fileName = (new FileInfo(s)).Name;
-                string timeString = fileName.Substring(0, fileName.LastIndexOf("."));
+                string timeString = Path.GetFileNameWithoutExtension(fileName);
 
                 try
                 {
@@ -53,7 +54,6 @@ namespace Qualemex.QualemexOfflineQueue
                 {
 
                 }
-                tr.Close();
 
             }
 
@@ -97,7 +97,7 @@ namespace Qualemex.QualemexOfflineQueue
                 "<item_data>" +
                 "<title>" + SecurityElement.Escape(qItem.ItemData.Title) + "</title>" +
                 "<source>" + SecurityElement.Escape(qItem.ItemData.Source) + "</source>" +
-                "<body><![CDATA[" + qItem.ItemData.Body + "]]></body>" +
+                "<body><![CDATA[" + qItem.ItemData.Body.Replace("]]>", "]]]]><![CDATA[>") + "]]></body>" +
                 "</item_data>" +
                 "</queue_item>";
 

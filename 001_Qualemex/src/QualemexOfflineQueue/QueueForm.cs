@@ -212,6 +212,7 @@ namespace Qualemex.QualemexOfflineQueue
                 return;
             QueueItemForm dialog = new QueueItemForm(qi);
             dialog.ShowDialog(this);
+            dialog.Dispose();
         }
 
         private void menuItemViewDetails_Click(object sender, EventArgs e)
@@ -246,6 +247,7 @@ namespace Qualemex.QualemexOfflineQueue
                 {
                     QueueItemForm dialog = new QueueItemForm(qi);
                     dialog.ShowDialog(this);
+                    dialog.Dispose();
                     break;
                 }
             }

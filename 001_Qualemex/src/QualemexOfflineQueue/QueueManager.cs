@@ -217,9 +217,10 @@ namespace Qualemex.QualemexOfflineQueue
                     new McItemData(qItem.ItemData.Title, qItem.ItemData.Source, qItem.ItemData.Body),
                     qItem.PermissionLevel,
                     true);
-            } catch {
+            } catch (Exception ex) {
                 qItem.Status = QueueStatus.Error;
-                qItem.Description = "Unexpected error";
+                qItem.Description = "Unexpected error: " + ex.Message;
+                sendWorker.ReportProgress(sendItemIndex);
                 return;
             }
 
