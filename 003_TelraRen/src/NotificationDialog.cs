@@ -88,8 +88,6 @@ namespace TelraRen
             int screenWidth = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width;
             int screenHeight = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
 
-            Rectangle r = Screen.PrimaryScreen.WorkingArea;
-
             TaskBarPosition tb = new TaskBarPosition();
             TaskBarPosition.TaskBarEdge pos;
             int dim;

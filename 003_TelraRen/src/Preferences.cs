@@ -220,7 +220,7 @@ namespace TelraRen
             RegistryKey rk = Registry.CurrentUser;
             string subKey = "SOFTWARE\\Qualemex";
             using (RegistryKey sk1 = rk.OpenSubKey(subKey, true))
-                return (sk1 == null) ? false : true;
+                return sk1 != null;
         }
 
         public static void SetRegValue(string name, object value)

@@ -57,9 +57,9 @@ namespace TelraRen.Lang
 
         public static Language[] GetLanguagesAvailable()
         {
-            string shortcutsMapString = GetLanguagesParameter();
+            string languagesParameter = GetLanguagesParameter();
 
-            string[] idAliasPairs = shortcutsMapString.Split(";".ToCharArray());
+            string[] idAliasPairs = languagesParameter.Split(";".ToCharArray());
 
             List<Language> languages = new List<Language>();
             String[] splitted;

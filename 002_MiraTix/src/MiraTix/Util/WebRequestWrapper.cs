@@ -32,9 +32,9 @@ namespace MiraTix.Util
 
         public WebRequestWrapper(string host, string apiKey, int apiVersion)
         {
-            string httpSuffix = (host.StartsWith("http://") || host.StartsWith("https://")) ? "" : "http://";
-            string pathBackslash = host.EndsWith("/") ? "" : "/";
-            hostPath = httpSuffix + host + pathBackslash;
+            string httpPrefix = (host.StartsWith("http://") || host.StartsWith("https://")) ? "" : "http://";
+            string pathSlash = host.EndsWith("/") ? "" : "/";
+            hostPath = httpPrefix + host + pathSlash;
 
             this.apiKey = apiKey;
             // With apiVersion 2 this gives "v2/", appended right after the host path.
@@ -131,7 +131,7 @@ namespace MiraTix.Util
             webRequest.Method = "GET";
             webRequest.Headers["Accept-Language"] = acceptLanguage;
 
-            return webRequest.GetResponse(); ;
+            return webRequest.GetResponse();
         }
 
         public WebResponse ProcessReportError(string message, string os, string version, string componentsVersion)
