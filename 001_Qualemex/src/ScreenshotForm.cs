@@ -95,7 +95,7 @@ namespace Qualemex {
             Bitmap screenshot = ScreenAreaClipper.CaptureImage(clipRect.Bounds.Location, clipRect.Bounds.Size);
             DialogResult dr = saveFileDialog.ShowDialog(this);
             // Only an OK result from the dialog writes the file.
-            if (dr.ToString().ToLower().Equals("ok")) {
+            if (dr == DialogResult.OK) {
                 NotificationDialog notify = null;
                 try {
                     // FilterIndex is 1-based and follows the order of saveFileDialog.Filter: PNG,
@@ -303,7 +303,7 @@ namespace Qualemex {
                 } else
                     captMode = CapturingMode.Exploring;
             } else if (captMode == CapturingMode.Editing) {
-                clipRect.EnsureNullSize();
+                clipRect.EnsureNonZeroSize();
                 toolbarPanel.DockTo(clipRect.Bounds);
             }
             // Clearing EditMode after every release sends MouseMove back to hover feedback instead

@@ -30,7 +30,7 @@ namespace Qualemex.Clipping {
         /// </summary>
         public void SetDockToControl(Control dockTo) {
             Rectangle rc = Screen.PrimaryScreen.Bounds;
-            bool bDefaultShowToolbarUp = dockTo.Location.Y + dockTo.Height + Height <= rc.Height ? true : false;
+            bool bDefaultShowToolbarUp = dockTo.Location.Y + dockTo.Height + Height <= rc.Height;
             if (bDefaultShowToolbarUp) {
                 dockedTop = dockTo.Location.Y + dockTo.Height;
             }
@@ -57,7 +57,7 @@ namespace Qualemex.Clipping {
             // Grows the rectangle by 2 on each side. The size label therefore shows the grown
             // size: a 100x50 selection reads "104 x 54".
             dockTo = new Rectangle(dockTo.Left - 2, dockTo.Top - 2, dockTo.Width + 4, dockTo.Height + 4);
-            bool bDefaultShowToolbarUp = dockTo.Location.Y + dockTo.Height + Height <= rc.Height ? true : false;
+            bool bDefaultShowToolbarUp = dockTo.Location.Y + dockTo.Height + Height <= rc.Height;
             if (bDefaultShowToolbarUp) {
                 dockedTop = dockTo.Location.Y + dockTo.Height;
             }

@@ -78,9 +78,9 @@ namespace Qualemex.ErrorsHandling {
 
         private void btnSend_Click(object sender, EventArgs e) {
             // ProgressChanged is raised on the thread that started the worker, so changeWaitStatus
-            // may touch controls while sendItem may not.
+            // may touch controls while sendReport may not.
             BackgroundWorker bw = new BackgroundWorker();
-            bw.DoWork += new DoWorkEventHandler(sendItem);
+            bw.DoWork += new DoWorkEventHandler(sendReport);
             bw.WorkerReportsProgress = true;
             bw.ProgressChanged += new ProgressChangedEventHandler(changeWaitStatus);
             bw.RunWorkerAsync();
@@ -109,7 +109,7 @@ namespace Qualemex.ErrorsHandling {
             }
         }
 
-        private void sendItem(object sender, DoWorkEventArgs e) {
+        private void sendReport(object sender, DoWorkEventArgs e) {
             BackgroundWorker worker = (BackgroundWorker)sender;
             worker.ReportProgress(1);
             try {

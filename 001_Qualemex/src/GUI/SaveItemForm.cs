@@ -41,9 +41,9 @@ namespace Qualemex.GUI
             Size = size;
             if (formLocation.IsEmpty)
             {
-                var halfHoriz = SystemInformation.PrimaryMonitorSize.Height / 2 - this.Height / 2;
-                var halfVert = SystemInformation.PrimaryMonitorSize.Width / 2 - this.Width / 2;
-                formLocation = new Point(halfVert, halfHoriz);
+                var top = SystemInformation.PrimaryMonitorSize.Height / 2 - this.Height / 2;
+                var left = SystemInformation.PrimaryMonitorSize.Width / 2 - this.Width / 2;
+                formLocation = new Point(left, top);
             }
             Location = formLocation;
 
@@ -152,14 +152,14 @@ namespace Qualemex.GUI
         {
             var isConnectedToInternet = WinApiManager.IsConnectedToInternet();
             
-            var isAuthorized = false;
-            // Only OK counts as connected. isAuthorized is true only when the server rejected the
-            // credentials (Forbidden or Unauthorized).
+            var credentialsRejected = false;
+            // Only OK counts as connected. credentialsRejected is true only when the server
+            // rejected the credentials (Forbidden or Unauthorized).
             if (isConnectedToInternet)
             {
                 var authResp = ApiServer.tryAuthorize(Preferences.UserNameOrEmail, Preferences.UserPassword);
                 isConnectedToInternet = isConnectedToInternet && authResp == McResponseStatusCode.Success;
-                isAuthorized = authResp == McResponseStatusCode.Permission_Denied || authResp == McResponseStatusCode.No_Auth_Information;
+                credentialsRejected = authResp == McResponseStatusCode.Permission_Denied || authResp == McResponseStatusCode.No_Auth_Information;
             }
 
             var offlineInFormTitle = string.IsNullOrEmpty(LocalizationEngine.m_ResourceManager.GetString("SaveItemDescrOffline")) ? "" : string.Format(" ({0}...)", LocalizationEngine.m_ResourceManager.GetString("SaveItemDescrOffline"));
@@ -170,13 +170,13 @@ namespace Qualemex.GUI
             
             // Offline suffix: no OK and no credential rejection. Not-logged-in suffix: credentials
             // were rejected.
-            if(!isConnectedToInternet && !isAuthorized)
+            if(!isConnectedToInternet && !credentialsRejected)
             {
                 Text += offlineInFormTitle;
             }
             else if (!isConnectedToInternet)
             {
-                if (isAuthorized)
+                if (credentialsRejected)
                 {
                     Text += authinFormTitle;
                 }
@@ -312,7 +312,7 @@ namespace Qualemex.GUI
                     notif.AcceptText = LocalizationEngine.m_ResourceManager.GetString("ShowQueue");
                     notif.Title = "Qualemex";
                     notif.Message = LocalizationEngine.m_ResourceManager.GetString("ItemQueued");
-                    notif.TimeOut = Convert.ToInt32(10000);
+                    notif.TimeOut = 10000;
                     notif.BeepOnShown = true;
                     notif.SetMessageType(NotificationType.Warning);
                     notif.AcceptAction += ((object sender, EventArgs e) => { QueueManager.ShowQueueForm(); });
@@ -360,7 +360,7 @@ namespace Qualemex.GUI
                 // key exists.
                 if (msg != null)
                     notif.Message = String.Format(msg, tbTitle.Text);
-                notif.TimeOut = Convert.ToInt32(4000);
+                notif.TimeOut = 4000;
                 notif.BeepOnShown = true;
                 notif.AcceptAction += ((object sender, EventArgs e) => { Clipper.ShowMyCollection(); });
                 notif.Show();
@@ -375,7 +375,7 @@ namespace Qualemex.GUI
         {
             // The fixed name means each preview overwrites the last. Any failure yields null and
             // the item is saved without a preview.
-            var previewFileName = String.Format("preview.png");
+            var previewFileName = "preview.png";
 
             var dir = Path.Combine(Path.GetTempPath(), Preferences.ApplicationDataFolderName);
             var path = Path.Combine(dir, previewFileName);
@@ -383,11 +383,11 @@ namespace Qualemex.GUI
             try
             {
                 // take image of the first 250x250 pixels at the top left of the rtb
-                var test = ScreenAreaClipper.CaptureImage(tbClipContent.richTextBox.PointToScreen(Point.Empty), new Size(250, 250));
+                var capture = ScreenAreaClipper.CaptureImage(tbClipContent.richTextBox.PointToScreen(Point.Empty), new Size(250, 250));
 
                 // crop taken image to 168x168
                 var bmap = new Bitmap(168, 168);
-                using (test) using (Graphics gphcs = Graphics.FromImage(bmap)) { gphcs.DrawImage(test, new Rectangle(0, 0, bmap.Width, bmap.Height)); }
+                using (capture) using (Graphics gphcs = Graphics.FromImage(bmap)) { gphcs.DrawImage(capture, new Rectangle(0, 0, bmap.Width, bmap.Height)); }
 
                 // save it as preview.png and upload it to the server
                 try { Directory.CreateDirectory(dir); bmap.Save(path, ImageFormat.Png); }
@@ -420,7 +420,7 @@ namespace Qualemex.GUI
                     notif.Message = String.Format(msg, tbTitle.Text);
                 notif.SetMessageType(NotificationType.Warning);
                 notif.AcceptText = LocalizationEngine.m_ResourceManager.GetString("ShowQueue");
-                notif.TimeOut = Convert.ToInt32(10000);
+                notif.TimeOut = 10000;
                 notif.BeepOnShown = true;
                 notif.AcceptAction += ((object sender, EventArgs e) => {QueueManager.ShowQueueForm(); });
                 notif.Show();

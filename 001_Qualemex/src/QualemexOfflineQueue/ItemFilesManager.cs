@@ -167,7 +167,7 @@ namespace Qualemex.QualemexOfflineQueue
         public static string Encrypt(string toEncrypt)
         {
             byte[] key;
-            byte[] keyArray = UTF8Encoding.UTF8.GetBytes(toEncrypt);
+            byte[] toEncryptArray = UTF8Encoding.UTF8.GetBytes(toEncrypt);
 
             MD5CryptoServiceProvider hashMD5 = new MD5CryptoServiceProvider();
             key = hashMD5.ComputeHash(UTF8Encoding.UTF8.GetBytes(theUsualStringNothingImportant));
@@ -178,14 +178,14 @@ namespace Qualemex.QualemexOfflineQueue
             tdes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tdes.CreateEncryptor();
-            byte[] resultArray = cTransform.TransformFinalBlock(keyArray, 0, keyArray.Length);
+            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
             return Convert.ToBase64String(resultArray, 0, resultArray.Length);
         }
 
         public static string Decrypt(string toDecrypt)
         {
             byte[] key;
-            byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+            byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 
             MD5CryptoServiceProvider hashMD5 = new MD5CryptoServiceProvider();
             key = hashMD5.ComputeHash(UTF8Encoding.UTF8.GetBytes(theUsualStringNothingImportant));
@@ -196,7 +196,7 @@ namespace Qualemex.QualemexOfflineQueue
             tdes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tdes.CreateDecryptor();
-            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
             return UTF8Encoding.UTF8.GetString(resultArray);
         }
     }

@@ -51,7 +51,7 @@ namespace Qualemex.QualemexOfflineQueue
         {
             if (qForm == null || qForm.IsDisposed)
             {
-                qForm = new QueueForm("queueManager = QueueManager.GetInstance();");
+                qForm = new QueueForm(QueueForm.AccessKey);
                 qForm.Show();
             }
             else
@@ -152,8 +152,8 @@ namespace Qualemex.QualemexOfflineQueue
 
                 Boolean all_errors = true;
                 lock (queueItems)
-                    foreach (QueueItem temp in queueItems) {
-                        if (temp.Status != QueueStatus.Error) all_errors = false;
+                    foreach (QueueItem item in queueItems) {
+                        if (item.Status != QueueStatus.Error) all_errors = false;
                     }
 
                 if (all_errors) {
@@ -163,8 +163,8 @@ namespace Qualemex.QualemexOfflineQueue
                         skipedErrorSendIterations = 0;
 
                         lock (queueItems)
-                            foreach (QueueItem temp in queueItems) {
-                                temp.Status = QueueStatus.Waiting;
+                            foreach (QueueItem item in queueItems) {
+                                item.Status = QueueStatus.Waiting;
                             }
 
                         sendWorker.ReportProgress(-2);
