@@ -7,11 +7,11 @@ set -e
 here=$(cd "$(dirname "$0")" && pwd)
 data=/usr/share/Qualemex
 mkdir -p "$data"
-[ -f "$data/app_settings.properties" ] || cp "$here/001_Qualemex/src/app_settings.properties" "$data/"
+[ -f "$data/app_settings.properties" ] || cp "$here/Qualemex/src/app_settings.properties" "$data/"
 if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=:99
   pgrep -f "Xvfb :99" >/dev/null || { Xvfb :99 -screen 0 1280x800x24 >/dev/null 2>&1 & sleep 1; }
 fi
 pgrep -x trayer >/dev/null || { trayer --edge bottom --align right --widthtype request >/dev/null 2>&1 & }
-cd "$here/001_Qualemex/src/bin/Debug/net48"
+cd "$here/Qualemex/src/bin/Debug/net48"
 MONO_IOMAP=all exec mono Qualemex.exe "$@"
